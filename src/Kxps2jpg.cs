@@ -45,7 +45,7 @@ namespace kxpstojpg
 
         public static void SaveXpsPageToJpg(String xpsFileName, String tmpPath, Int32 pageNum)
         {
-            XpsDocument xpsDoc = new XpsDocument(xpsFileName, FileAccess.Read);
+            using XpsDocument xpsDoc = new XpsDocument(xpsFileName, FileAccess.Read);
             FixedDocumentSequence fds = xpsDoc.GetFixedDocumentSequence();
             String xpsPath, xpsBase;
             SplitPath(xpsFileName, out xpsPath, out xpsBase);
@@ -63,7 +63,7 @@ namespace kxpstojpg
             rtb.Render(p.Visual);
             JpegBitmapEncoder encoder = new JpegBitmapEncoder();
             encoder.Frames.Add(BitmapFrame.Create(rtb));
-            FileStream fs_save = new FileStream(tmpPath + "\\" + xpsName + pageNum + ".jpg", FileMode.Create, FileAccess.Write);
+            using FileStream fs_save = new FileStream(tmpPath + "\\" + xpsName + pageNum + ".jpg", FileMode.Create, FileAccess.Write);
             encoder.Save(fs_save);
             fs_save.Close();
         }
@@ -85,6 +85,7 @@ namespace kxpstojpg
             catch (Exception e)
             {
                     Console.WriteLine(String.Format("Error: {0}", e.Message));
+                    Environment.ExitCode = 1;
             }
         }
     }

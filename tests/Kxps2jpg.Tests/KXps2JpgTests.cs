@@ -18,11 +18,12 @@ namespace kxpstojpg.Tests
         [Theory]
         [InlineData(new String[0], "Index was outside the bounds of the array.")]
         [InlineData(new[] { "doc.xps", "out", "one" }, "Input string was not in a correct format.")]
-        public void MainPrintsTheErrorOfARefusedCommandLine(String[] args, String reason)
+        public void MainPrintsTheErrorOfARefusedCommandLineAndExitsWithOne(String[] args, String reason)
         {
             TextWriter console = Console.Out;
             StringWriter output = new StringWriter();
             Console.SetOut(output);
+            Int32 exitCode;
             try
             {
                 KXps2Jpg.Main(args);
@@ -30,8 +31,11 @@ namespace kxpstojpg.Tests
             finally
             {
                 Console.SetOut(console);
+                exitCode = Environment.ExitCode;
+                Environment.ExitCode = 0;
             }
             Assert.Equal("Error: " + reason + Environment.NewLine, output.ToString());
+            Assert.Equal(1, exitCode);
         }
 
         [Theory]
